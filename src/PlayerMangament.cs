@@ -181,6 +181,9 @@ public class PlayerMangament : MonoBehaviour
                 // This is read by the arrow's Start, which runs after this assignment.
                 obj.GetComponent<ArrowManagementScript>().whereIsGoing = "IsGoingLeft";
             }
+            // The flag blocks input until DistantAttack's state exit clears it.
+            _animator.SetBool("IsAttackDistant", true);
+            _animator.Play("DistantAttack");
         }
 
         // ATTAQUE MELEE

@@ -125,8 +125,10 @@ public class TestBehavior : MonoBehaviour
             plateformPhase24 = Instantiate(plateformPhase2, new Vector3(2, 1.1f), plateformPhase2.transform.rotation, this.transform);
             plateformPhase25 = Instantiate(plateformPhase2, new Vector3(-2, 1.1f), plateformPhase2.transform.rotation, this.transform);
             plateformCreated = "Plateform created";
-            // Restarts the height cycle at the lowest row.
+            // Restarts the height cycle at the lowest row, and ends the phase-one spray under way.
             choix = 1;
+            Destroy(waterSprayObject);
+            attaquelancee = "Non";
         }
         if (attaquelancee == "Non")
         {
@@ -151,6 +153,7 @@ public class TestBehavior : MonoBehaviour
                 choix = 1;
             }
             attackTissu1 = Instantiate(attackTissu, new Vector3(x, y), attackTissu.transform.rotation, this.transform);
+            StartCoroutine(delayBeforeDestruction(2.0f, 1.0f, attackTissu1));
             Debug.Log("Objet créé");
         }
     }
