@@ -1,5 +1,5 @@
 // A stand-in for Unity's Animator: named states set up by the scene, bools, state behaviours and one
-// animation event a state.
+// animation event a state. A state that ends gives the rest of its frame to the next one.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -61,13 +61,13 @@ namespace UnityEngine
                 gameObject.SendMessage(current.eventName);
             }
             _time += Time.deltaTime;
-            foreach (var behaviour in current.behaviours)
-            {
-                behaviour.OnStateUpdate(this, GetCurrentAnimatorStateInfo(0), 0);
-            }
             if (current.length > 0 && _time >= current.length)
             {
                 Play(current.next);
+            }
+            foreach (var behaviour in states[state].behaviours)
+            {
+                behaviour.OnStateUpdate(this, GetCurrentAnimatorStateInfo(0), 0);
             }
         }
 
