@@ -72,23 +72,18 @@ public class GameTests
     [Fact]
     public void PlushHealsThePlayerWhoWalksIntoIt()
     {
+        // With this seed the plushes shown are Peluche2 (-2, on the hero's side), then Peluche3 (2).
+        UnityEngine.Random.InitState(3);
         Fight();
-        var plushes = Enumerable.Range(0, 4).Select(i => Manager._plateformeObject.transform.GetChild(i).GetChild(0)).ToList();
-        var plush = Assert.Single(plushes, p => p.GetComponent<SpriteRenderer>().enabled);
-        var primary = plush.position.x < 0;
-        var bar = primary ? Manager._heroLife : Manager._bossLife;
-        bar.value = 70;
-        var toward = plush.position.x < Of(primary ? "Heros" : "Heros_2").position.x;
-        var key = primary ? (toward ? KeyCode.Q : KeyCode.D) : (toward ? KeyCode.LeftArrow : KeyCode.RightArrow);
-        for (var i = 0; i < 300 && bar.value == 70; i++)
-        {
-            Play(1, key);
-        }
-        Assert.Equal(80, bar.value);
-        Assert.False(plush.GetComponent<SpriteRenderer>().enabled);
-        Assert.False(plush.GetComponent<PolygonCollider2D>().enabled);
-        Play(1);
-        Assert.Single(plushes, p => p.GetComponent<SpriteRenderer>().enabled && p.GetComponent<PolygonCollider2D>().enabled);
+        Manager._heroLife.value = Manager._bossLife.value = 70;
+        Assert.True(Of("Peluche2").GetComponent<SpriteRenderer>().enabled);
+        Play(100, KeyCode.D);
+        Assert.Equal(80, Manager._heroLife.value);
+        Assert.False(Of("Peluche2").GetComponent<PolygonCollider2D>().enabled);
+        Assert.True(Of("Peluche3").GetComponent<PolygonCollider2D>().enabled);
+        Play(100, KeyCode.LeftArrow);
+        Assert.Equal(80, Manager._bossLife.value);
+        Assert.False(Of("Peluche3").GetComponent<SpriteRenderer>().enabled);
     }
 
     // Job 5

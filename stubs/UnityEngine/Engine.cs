@@ -294,7 +294,8 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static readonly System.Random _random = new System.Random();
+        private static System.Random _random = new System.Random();
+        public static void InitState(int seed) => _random = new System.Random(seed);
         public static int Range(int minInclusive, int maxExclusive) => _random.Next(minInclusive, maxExclusive);
     }
 
