@@ -37,6 +37,7 @@ namespace UnityEngine
         {
             this.name = name;
             transform = new Transform { gameObject = this };
+            // A new object is a root of the loaded scenes until it is given a parent.
             transform.parent = null;
         }
 
