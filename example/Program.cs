@@ -101,7 +101,6 @@ public static class Game
         Box<Collider2D>(Make("WallRight", arena, 10.5f, 0, "Wall"), 1, 10, false);
 
         var arrow = Make("Arrow", null, 0, 0);
-        Engine.roots.Remove(arrow.transform);
         arrow.AddComponent<ArrowManagementScript>();
         arrow.AddComponent<SpriteRenderer>();
         Box<Collider2D>(arrow, 2, 0.2f, true);
@@ -123,7 +122,7 @@ public static class Game
         behavior.attackTissu = Make("AttackTissu", null, 0, 0, "BossAttack");
         behavior.attackTissu.AddComponent<SpriteRenderer>();
         Box<Collider2D>(behavior.attackTissu, 20, 0.5f, true);
-        foreach (var prefab in new[] { behavior.waterSpray, behavior.waterLine, behavior.plateformPhase2, behavior.attackTissu })
+        foreach (var prefab in new[] { arrow, behavior.waterSpray, behavior.waterLine, behavior.plateformPhase2, behavior.attackTissu })
         {
             Engine.roots.Remove(prefab.transform);
         }
