@@ -140,6 +140,11 @@ public class PlayerMangament : MonoBehaviour
             {
                 _animator.Play("Jump");
             }
+            else if(_isDoubleJumped)
+            {
+                // Restarts Jump from its start so the double jump lifts again.
+                _animator.Play("Jump", 0, 0.00f);
+            }
         }
 
         // DASH

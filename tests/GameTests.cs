@@ -111,6 +111,9 @@ public class GameTests
         Play(1, KeyCode.Z);
         Assert.Equal("Jump", AnimatorOf("Heros").state);
         Assert.Equal(-0.8, Of("Heros").position.y, 1);
+        Play(2);
+        Play(1, KeyCode.Z);
+        Assert.True(Of("Heros").position.y > 0);
         Play(15);
         Assert.Equal("Idle", AnimatorOf("Heros").state);
         Assert.False(AnimatorOf("Heros").GetBool("IsJump"));

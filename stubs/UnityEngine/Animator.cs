@@ -53,6 +53,9 @@ namespace UnityEngine
             _time = 0;
         }
 
+        /// <summary>Only a start at normalizedTime 0 is played, as Play(stateName) does.</summary>
+        public void Play(string stateName, int layer, float normalizedTime) => Play(stateName);
+
         internal void Tick()
         {
             var current = states[state];
