@@ -114,7 +114,7 @@ public class PlayerMangament : MonoBehaviour
             // Facing is updated only while the Run state is playing.
             if(_isGoingRight && transform.rotation.y != 0)
             {
-                transform.rotation = new Quaternion(0.00f, 0.00f, 0.00f, 0.00f);
+                transform.rotation = Quaternion.identity;
             }
             else if(_isGoingLeft && transform.rotation.y != 180)
             {

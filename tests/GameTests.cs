@@ -100,6 +100,8 @@ public class GameTests
         Play(1);
         Assert.Equal("Idle", AnimatorOf("Heros").state);
         Assert.Equal("Idle", AnimatorOf("Heros_2").state);
+        Play(1, KeyCode.RightArrow);
+        Assert.Equal(Quaternion.identity, Of("Heros_2").rotation);
     }
 
     // Job 6

@@ -106,7 +106,7 @@ namespace UnityEngine
         private Transform _parent;
         internal readonly List<Transform> children = new List<Transform>();
         public Vector3 localPosition;
-        public Quaternion rotation;
+        public Quaternion rotation = Quaternion.identity;
 
         public Transform parent
         {
@@ -342,6 +342,8 @@ namespace UnityEngine
         public float y;
         public float z;
         public float w;
+
+        public static Quaternion identity => new Quaternion(0, 0, 0, 1);
 
         public Quaternion(float x, float y, float z, float w)
         {
