@@ -214,9 +214,8 @@ public class PlayerMangament : MonoBehaviour
         // DROITE
         if (Input.GetKey(KeyCode.RightArrow) && !IsPrimaryPlayer)
         {
-            // Moves 1 * fixedDeltaTime each rendered frame, which is 0.02 units at the default, so
-            // run speed scales with frame rate.
-            rb2D.position += new Vector2(1.00f, 0.00f) * Time.fixedDeltaTime;
+            // Moves 1 unit a second, whatever the frame rate.
+            rb2D.position += new Vector2(1.00f, 0.00f) * Time.deltaTime;
             _isGoingLeft = false;
             _isGoingRight = true;
 
@@ -232,7 +231,7 @@ public class PlayerMangament : MonoBehaviour
 
         if (Input.GetKey(KeyCode.D) && IsPrimaryPlayer)
         {
-            rb2D.position += new Vector2(1.00f, 0.00f) * Time.fixedDeltaTime;
+            rb2D.position += new Vector2(1.00f, 0.00f) * Time.deltaTime;
             _isGoingLeft = false;
             _isGoingRight = true;
 
@@ -249,7 +248,7 @@ public class PlayerMangament : MonoBehaviour
         // GAUCHE
         if (Input.GetKey(KeyCode.LeftArrow) && !IsPrimaryPlayer)
         {
-            rb2D.position += new Vector2(-1.00f, 0.00f) * Time.fixedDeltaTime;
+            rb2D.position += new Vector2(-1.00f, 0.00f) * Time.deltaTime;
             _isGoingLeft = true;
             _isGoingRight = false;
 
@@ -265,7 +264,7 @@ public class PlayerMangament : MonoBehaviour
 
         if (Input.GetKey(KeyCode.Q) && IsPrimaryPlayer)
         {
-            rb2D.position += new Vector2(-1.00f, 0.00f) * Time.fixedDeltaTime;
+            rb2D.position += new Vector2(-1.00f, 0.00f) * Time.deltaTime;
             _isGoingLeft = true;
             _isGoingRight = false;
 
