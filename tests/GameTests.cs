@@ -37,7 +37,6 @@ public class GameTests
         Play(1);
     }
 
-    // Job 1
     [Fact]
     public void PlayLoadsFightNextToTheMenu()
     {
@@ -47,7 +46,6 @@ public class GameTests
         Assert.NotNull(GameObject.Find("Quit"));
     }
 
-    // Job 2
     [Fact]
     public void QuitEndsTheGame()
     {
@@ -55,7 +53,6 @@ public class GameTests
         Assert.True(Application.hasQuit);
     }
 
-    // Job 3
     [Fact]
     public void RoundStartsWithBothBarsFull()
     {
@@ -68,7 +65,6 @@ public class GameTests
         Assert.Equal(80, Manager._bossLife.value);
     }
 
-    // Job 4
     [Fact]
     public void PlushHealsThePlayerWhoWalksIntoIt()
     {
@@ -86,7 +82,6 @@ public class GameTests
         Assert.False(Of("Peluche3").GetComponent<SpriteRenderer>().enabled);
     }
 
-    // Job 5
     [Fact]
     public void RunMovesOneUnitASecondAndTurns()
     {
@@ -104,7 +99,6 @@ public class GameTests
         Assert.Equal(Quaternion.identity, Of("Heros_2").rotation);
     }
 
-    // Job 6
     [Fact]
     public void JumpLiftsThePlayer()
     {
@@ -121,7 +115,6 @@ public class GameTests
         Assert.False(AnimatorOf("Heros").GetBool("IsJump"));
     }
 
-    // Job 7
     [Fact]
     public void DashMovesThreeUnitsTheWayThePlayerFaces()
     {
@@ -131,7 +124,6 @@ public class GameTests
         Assert.Equal(1, Of("Heros_2").position.x, 2);
     }
 
-    // Job 8
     [Fact]
     public void ArrowFliesAndCostsTheBarOfThePlayerItTouches()
     {
@@ -148,7 +140,6 @@ public class GameTests
         Assert.Null(GameObject.Find("Arrow(Clone)"));
     }
 
-    // Job 9
     [Fact]
     public void MeleeCostsTheOpponentWhoComesIntoContact()
     {
@@ -163,7 +154,6 @@ public class GameTests
         Assert.Equal(100, Manager._heroLife.value);
     }
 
-    // Job 10
     [Fact]
     public void EmptyBarEndsTheRound()
     {
@@ -180,7 +170,6 @@ public class GameTests
         Assert.True(Application.hasQuit);
     }
 
-    // Job 11
     [Fact]
     public void BossPhaseOnePlaysTheSprayQueue()
     {
@@ -209,7 +198,6 @@ public class GameTests
         Assert.Contains("AIE", _log.ToString());
     }
 
-    // Job 12
     [Fact]
     public void BossPhaseTwoCyclesTissueAttacks()
     {
