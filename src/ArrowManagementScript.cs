@@ -44,17 +44,17 @@ public class ArrowManagementScript : MonoBehaviour
         }
     }
 
-    public IEnumerator MoveArrow(string property)
+    public IEnumerator MoveArrow(string direction)
     {
         while(true)
         {
             yield return new WaitForSeconds(0.02f);
             // Any direction string other than these two leaves the arrow in place.
-            if (property == "IsGoingLeft")
+            if (direction == "IsGoingLeft")
             {
                 transform.position += new Vector3(-100.00f, 0.00f) * Time.deltaTime;
             }
-            if (property == "IsGoingRight")
+            if (direction == "IsGoingRight")
             {
                 transform.position += new Vector3(100.00f, 0.00f) * Time.deltaTime;
             }
