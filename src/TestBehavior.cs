@@ -93,8 +93,6 @@ public class TestBehavior : MonoBehaviour
            
             // The spawned object's first child must carry the Animator.
             var animator = waterSprayObject.transform.GetChild(0).GetComponent<Animator>();
-            var isAttacking = animator.GetBool("IsAttacking");
-            var isEnding = animator.GetBool("IsEnding");
             if (animator.GetCurrentAnimatorStateInfo(0).IsName("Wait"))
             {
                 // When the queue is empty on Wait, the spray is destroyed and a new attack starts
